@@ -240,7 +240,7 @@ namespace Bitmap_Compress
                         // missing file, or a file that is not valid RTF, throws an exception and
                         // sends control to the catch block. The previous description is not
                         // cleared before the attempt.
-                        richTextBox1.LoadFile(path + "./help/general.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/general.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -262,7 +262,7 @@ namespace Bitmap_Compress
                         richTextBox1.ForeColor = Color.Black;
                         // This topic loads the same file as "General", so selecting either one
                         // shows the same description.
-                        richTextBox1.LoadFile(path + "./help/general.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/general.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -275,7 +275,7 @@ namespace Bitmap_Compress
                     try
                     {
                         richTextBox1.ForeColor = Color.Black;
-                        richTextBox1.LoadFile(path + "./help/open.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/open.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -289,7 +289,7 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        richTextBox1.LoadFile(path + "./help/save.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/save.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -303,7 +303,7 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        richTextBox1.LoadFile(path + "./help/saveas.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/saveas.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -317,7 +317,7 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        richTextBox1.LoadFile(path + "./help/exit.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/exit.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -331,7 +331,7 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        richTextBox1.LoadFile(path + "./help/comp.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/comp.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -345,7 +345,7 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        richTextBox1.LoadFile(path + "./help/lossless.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/lossless.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -361,7 +361,7 @@ namespace Bitmap_Compress
                         richTextBox1.ForeColor = Color.Black;
                         // The file name here is spelled "huffmann.rtf" with a double n. The help
                         // folder must contain exactly that name for this topic to load.
-                        richTextBox1.LoadFile(path + "./help/huffmann.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/huffmann.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -375,7 +375,7 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        richTextBox1.LoadFile(path + "./help/rle.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/rle.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -389,7 +389,7 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        richTextBox1.LoadFile(path + "./help/lossy.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile(path + "/help/lossy.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -434,8 +434,7 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        // This topic loads the same file as " - RLE tolerance average".
-                        richTextBox1.LoadFile("./help/rleavg.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile("./help/tools.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {

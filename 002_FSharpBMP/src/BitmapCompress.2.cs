@@ -325,9 +325,9 @@ namespace FSharp.BMP
 		}
 
 		[Serializable]
-		internal class s<T> : OptimizedClosures.FSharpFunc<FSharpList<T>, T, FSharpList<T>>
+		internal partial class FSharpListOperation<T> : OptimizedClosures.FSharpFunc<FSharpList<T>, T, FSharpList<T>>
 		{
-			internal s()
+			internal FSharpListOperation()
 			{
 			}
 		}

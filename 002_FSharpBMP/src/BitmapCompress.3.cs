@@ -133,7 +133,7 @@ namespace FSharp.BMP
       /// </summary>
       public override bool Invoke(pixel p1, pixel p2)
       {
-        return Math.Abs(Convert.ToInt32(p1.cn) - Convert.ToInt32(p2.cn)) < n && Math.Abs(Convert.ToInt32(p1.co) - Convert.ToInt32(p2.co)) < n && Math.Abs(Convert.ToInt32(p1.cp) - Convert.ToInt32(p2.cp)) < n;
+        return Math.Abs(Convert.ToInt32(p1.blue) - Convert.ToInt32(p2.blue)) < n && Math.Abs(Convert.ToInt32(p1.green) - Convert.ToInt32(p2.green)) < n && Math.Abs(Convert.ToInt32(p1.red) - Convert.ToInt32(p2.red)) < n;
       }
 
     }
@@ -171,7 +171,7 @@ namespace FSharp.BMP
       }
       public override bool Invoke(pixel p1, pixel p2)
       {
-        return Math.Abs(Convert.ToInt32(p1.cn) - Convert.ToInt32(p2.cn)) < n && Math.Abs(Convert.ToInt32(p1.co) - Convert.ToInt32(p2.co)) < n && Math.Abs(Convert.ToInt32(p1.cp) - Convert.ToInt32(p2.cp)) < n;
+        return Math.Abs(Convert.ToInt32(p1.blue) - Convert.ToInt32(p2.blue)) < n && Math.Abs(Convert.ToInt32(p1.green) - Convert.ToInt32(p2.green)) < n && Math.Abs(Convert.ToInt32(p1.red) - Convert.ToInt32(p2.red)) < n;
       }
 
     }
@@ -232,7 +232,7 @@ namespace FSharp.BMP
       {
         while (n != 0)
         {
-          // C# evaluates the arguments left to right, so the bytes are read as cn, co, cp, then
+          // C# evaluates the arguments left to right, so the bytes are read as blue, green, red, then
           // count. This matches the order in which an writes them. Each run is 4 bytes, and
           // ReadByte throws at end of stream.
           acc = FSharpList<code2>.Cons(new code2(new pixel(RLEreader.ReadByte(), RLEreader.ReadByte(), RLEreader.ReadByte()), Convert.ToInt32(RLEreader.ReadByte())), acc);
@@ -345,9 +345,9 @@ namespace FSharp.BMP
           for (int j = 0; j < w; j++)
           {
             pixel ppix = ArrayModule.Get(pixels, itr);
-            // cp becomes red and cn becomes blue. Pixels fill the image row by row, so p must hold
+            // FromArgb takes red first and blue last. Pixels fill the image row by row, so p must hold
             // at least w*h pixels.
-            b.SetPixel(j, i, Color.FromArgb(ppix.cp, ppix.co, ppix.cn));
+            b.SetPixel(j, i, Color.FromArgb(ppix.red, ppix.green, ppix.blue));
             itr = itr + 1;
           }
         }
@@ -365,9 +365,9 @@ namespace FSharp.BMP
       }
       public override Unit Invoke(code2 x)
       {
-        writer.Write(x.cs.cn);
-        writer.Write(x.cs.co);
-        writer.Write(x.cs.cp);
+        writer.Write(x.cs.blue);
+        writer.Write(x.cs.green);
+        writer.Write(x.cs.red);
         // The cast keeps only the low byte. The encoders keep counts at 255 or below.
         writer.Write((byte)x.ct);
         return null;
@@ -420,9 +420,9 @@ namespace FSharp.BMP
         while (!l.IsEmpty)
         {
           pixel head = ListModule.Head(l);
-          bl = bl + Convert.ToInt32(head.cn);
-          gr = gr + Convert.ToInt32(head.co);
-          re = re + Convert.ToInt32(head.cp);
+          bl = bl + Convert.ToInt32(head.blue);
+          gr = gr + Convert.ToInt32(head.green);
+          re = re + Convert.ToInt32(head.red);
           l = ListModule.Tail(l);
         }
         // The sums are divided by m and truncated. For example, blue values 10, 20 and 31 with m =

@@ -216,6 +216,52 @@ namespace FSharp.BMP
 				// compared as above.
 				return this.CompareTo((HuffmanTree)obj);
 			}
+			public int CompareTo(object obj, IComparer comp)
+			{
+				HuffmanTree huffmanTree = (HuffmanTree)obj;
+				if (this != null)
+				{
+					if (huffmanTree == null)
+					{
+						return 1;
+					}
+					int num = (this is Node) ? 1 : 0;
+					int num2 = (huffmanTree is Node) ? 1 : 0;
+					if (num != num2)
+					{
+						return num - num2;
+					}
+					if (this is Leaf)
+					{
+						Leaf leaf = (Leaf)this;
+						Leaf leaf2 = (Leaf)huffmanTree;
+						int num3 = leaf.item1.CompareTo(leaf2.item1, comp);
+						if (num3 != 0)
+						{
+							return num3;
+						}
+						return (leaf.item2 < leaf2.item2) ? -1 : ((leaf.item2 > leaf2.item2) ? 1 : 0);
+					}
+					Node node = (Node)this;
+					Node node2 = (Node)huffmanTree;
+					int num4 = (node.item1 < node2.item1) ? -1 : ((node.item1 > node2.item1) ? 1 : 0);
+					if (num4 != 0)
+					{
+						return num4;
+					}
+					int num5 = node.item2.CompareTo(node2.item2, comp);
+					if (num5 != 0)
+					{
+						return num5;
+					}
+					return node.item3.CompareTo(node2.item3, comp);
+				}
+				if (huffmanTree != null)
+				{
+					return -1;
+				}
+				return 0;
+			}
 			public int GetHashCode(IEqualityComparer comp)
 			{
 				if (this != null)
@@ -249,6 +295,80 @@ namespace FSharp.BMP
 			public sealed override int GetHashCode()
 			{
 				return this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+			}
+			public bool Equals(object obj, IEqualityComparer comp)
+			{
+				if (this != null)
+				{
+					HuffmanTree huffmanTree = obj as HuffmanTree;
+					if (huffmanTree != null)
+					{
+						// The case is compared first, then the fields in order.
+						if (this.Tag != huffmanTree.Tag)
+						{
+							return false;
+						}
+						if (this is Leaf)
+						{
+							Leaf leaf = (Leaf)this;
+							Leaf leaf2 = (Leaf)huffmanTree;
+							if (leaf.item1.Equals(leaf2.item1, comp))
+							{
+								return leaf.item2 == leaf2.item2;
+							}
+							return false;
+						}
+						Node node = (Node)this;
+						Node node2 = (Node)huffmanTree;
+						if (node.item1 == node2.item1)
+						{
+							if (node.item2.Equals(node2.item2, comp))
+							{
+								return node.item3.Equals(node2.item3, comp);
+							}
+							return false;
+						}
+						return false;
+					}
+					return false;
+				}
+				return obj == null;
+			}
+			public bool Equals(HuffmanTree obj)
+			{
+				if (this != null)
+				{
+					if (obj != null)
+					{
+						if (this.Tag != obj.Tag)
+						{
+							return false;
+						}
+						if (this is Leaf)
+						{
+							Leaf leaf = (Leaf)this;
+							Leaf leaf2 = (Leaf)obj;
+							if (leaf.item1.Equals(leaf2.item1))
+							{
+								return leaf.item2 == leaf2.item2;
+							}
+							return false;
+						}
+						Node node = (Node)this;
+						Node node2 = (Node)obj;
+						if (node.item1 == node2.item1)
+						{
+							if (node.item2.Equals(node2.item2))
+							{
+								return node.item3.Equals(node2.item3);
+							}
+							return false;
+						}
+						return false;
+					}
+					return false;
+				}
+				return obj == null;
 			}
 			public sealed override bool Equals(object obj)
 			{

@@ -122,10 +122,19 @@ namespace FSharp.BMP {
     public partial class Huffman {
       internal FSharpList<BitmapCompress.pixel> p;
       internal FSharpList<int> f;
+      internal BitmapCompress.HuffmanTree codeTree;
+      /// <summary>
+      /// p holds the colours and f their counts, position by position. The code tree is built
+      /// once here, so an empty p fails in buildCodeTree.
+      /// </summary>
       public Huffman(FSharpList<BitmapCompress.pixel> p, FSharpList<int> f) {
         this.p = p;
         this.f = f;
+        this.codeTree = BitmapCompress.buildCodeTree(BitmapCompress.huffmanTreeLeafs(p, f));
       }
+      public FSharpList<BitmapCompress.pixel> list { get { return this.p; } }
+      public FSharpList<int> flist { get { return this.f; } }
+      public BitmapCompress.HuffmanTree tree { get { return this.codeTree; } }
       public FSharpMap<BitmapCompress.pixel,int[]> huffmanCodeTable {
         get {
           // The table is rebuilt from tree on every read. If a pixel appears in more than one
@@ -344,9 +353,9 @@ namespace FSharp.BMP {
       }
     }
     [Serializable]
-    internal partial class br : OptimizedClosures.FSharpFunc<FSharpList<int>,int,FSharpList<int>,FSharpList<int>,FSharpList<int>> {
+    internal partial class BinListToChunksLoop : OptimizedClosures.FSharpFunc<FSharpList<int>,int,FSharpList<int>,FSharpList<int>,FSharpList<int>> {
       public FSharpFunc<FSharpList<int>,int> BinListToInt;
-      internal br(FSharpFunc<FSharpList<int>,int> BinListToInt) {
+      internal BinListToChunksLoop(FSharpFunc<FSharpList<int>,int> BinListToInt) {
         this.BinListToInt = BinListToInt;
       }
     }

@@ -217,9 +217,9 @@ namespace FSharp.BMP
                 // CodeTableReader reads each entry back as three single bytes and an Int32. These
                 // three fields must be written as one byte each, in the order the pixel
                 // constructor takes them.
-                writer.Write(p.cn);
-                writer.Write(p.co);
-                writer.Write(p.cp);
+                writer.Write(p.blue);
+                writer.Write(p.green);
+                writer.Write(p.red);
                 // h.flist is indexed by the pixel's position in h.list, so the two lists must stay
                 // parallel. FindIndex is a linear search that throws when no match is found. With
                 // duplicate colours it returns the first match.

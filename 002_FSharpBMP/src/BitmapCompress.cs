@@ -284,25 +284,25 @@ namespace FSharp.BMP {
     [Serializable]
     public sealed partial class code2 : IEquatable<code2>, IStructuralEquatable, IComparable<code2>, IComparable, IStructuralComparable {
 
-      internal pixel runPixel;
+      internal pixel cs;
 
       public pixel p {
         get {
-          return this.runPixel;
+          return this.cs;
         }
       }
 
-      internal int runLength;
+      internal int ct;
 
       public int n {
         get {
-          return this.runLength;
+          return this.ct;
         }
       }
 
       public code2(pixel p, int n) {
-        this.runPixel = p;
-        this.runLength = n;
+        this.cs = p;
+        this.ct = n;
       }
     }
 
@@ -316,12 +316,12 @@ namespace FSharp.BMP {
       binaryWriter.Write('R');
       binaryWriter.Write('L');
       binaryWriter.Write('E');
-      binaryWriter.Write(data.width);
-      binaryWriter.Write(data.height);
-      binaryWriter.Write(data.codes.Length);
-      FSharpFunc<code2, Unit> mapping = new WriteCodeClosure(binaryWriter);
+      binaryWriter.Write(data.w);
+      binaryWriter.Write(data.h);
+      binaryWriter.Write(data.l2.Length);
+      FSharpFunc<code2, Unit> mapping = new an(binaryWriter);
       // Map is called only for the writes it triggers. The list of units it returns is discarded.
-      ListModule.Map<code2, Unit>(new WriteCodeWrapperClosure(mapping), data.codes);
+      ListModule.Map<code2, Unit>(new ao(mapping), data.l2);
       binaryWriter.Write((byte)0);
       binaryWriter.Write((byte)0);
       binaryWriter.Close();
@@ -331,7 +331,7 @@ namespace FSharp.BMP {
     /// Width and height are kept with the runs so that a decoder can restore the row layout.
     /// </summary>
     public static RLEdata RLEencode(Bitmap inputbitmap) {
-      FSharpFunc<FSharpList<pixel>, FSharpList<code2>> encode = new EncodeClosure();
+      FSharpFunc<FSharpList<pixel>, FSharpList<code2>> encode = new aq();
       FSharpList<pixel> inputlist = BitmapCompress.pixelListFromImage(inputbitmap);
       return new RLEdata(encode.Invoke(inputlist), inputbitmap.Width, inputbitmap.Height);
     }
@@ -341,13 +341,13 @@ namespace FSharp.BMP {
     /// a run.
     /// </summary>
     public static RLEdata RLEsensitiveEncode(Bitmap inputbitmap, int sens) {
-      FSharpFunc<FSharpList<pixel>, FSharpFunc<int, FSharpList<code2>>> encode = new SensitiveEncodeClosure(inputbitmap);
+      FSharpFunc<FSharpList<pixel>, FSharpFunc<int, FSharpList<code2>>> encode = new au(inputbitmap);
       FSharpList<pixel> inputlist = BitmapCompress.pixelListFromImage(inputbitmap);
       return new RLEdata(FSharpFunc<FSharpList<pixel>, int>.InvokeFast<FSharpList<code2>>(encode, inputlist, sens), inputbitmap.Width, inputbitmap.Height);
     }
 
     public static RLEdata RLEsensitiveAvgEncode(Bitmap inputbitmap, int sens) {
-      FSharpFunc<FSharpList<pixel>, FSharpFunc<int, FSharpList<code2>>> encode = new SensitiveAvgEncodeClosure(inputbitmap);
+      FSharpFunc<FSharpList<pixel>, FSharpFunc<int, FSharpList<code2>>> encode = new ba(inputbitmap);
       FSharpList<pixel> inputlist = BitmapCompress.pixelListFromImage(inputbitmap);
       return new RLEdata(FSharpFunc<FSharpList<pixel>, int>.InvokeFast<FSharpList<code2>>(encode, inputlist, sens), inputbitmap.Width, inputbitmap.Height);
     }
@@ -357,7 +357,7 @@ namespace FSharp.BMP {
     /// differ in length.
     /// </summary>
     public static FSharpList<HuffmanTree> huffmanTreeLeafs(FSharpList<pixel> symbols, FSharpList<int> frequencies) {
-      return ListModule.Map<Tuple<pixel, int>, HuffmanTree>(new MakeLeafClosure(), ListModule.Zip<pixel, int>(symbols, frequencies));
+      return ListModule.Map<Tuple<pixel, int>, HuffmanTree>(new bd(), ListModule.Zip<pixel, int>(symbols, frequencies));
     }
 
     /// <summary>
@@ -384,7 +384,7 @@ namespace FSharp.BMP {
     /// </summary>
     public static HuffmanTree buildCodeTree(FSharpList<HuffmanTree> roots) {
       while (true) {
-        FSharpList<HuffmanTree> sorted = ListModule.SortBy<HuffmanTree, int>(new FrequencyClosure(), roots);
+        FSharpList<HuffmanTree> sorted = ListModule.SortBy<HuffmanTree, int>(new be(), roots);
         if (sorted.TailOrNull == null) {
           return Operators.FailWith<HuffmanTree>("Cannot build a Huffman Tree for without input.");
         }
@@ -400,8 +400,24 @@ namespace FSharp.BMP {
       }
     }
 
+    /// <summary>
+    /// Keeps the first value of each run of equal values, so a sorted list gives its distinct
+    /// values in order: [A;A;B;C;C] gives [A;B;C].
+    /// </summary>
+    public static FSharpList<T> DifferentColorsList<T>(FSharpList<T> list) {
+      FSharpList<T> acc = FSharpList<T>.Empty;
+      while (list.TailOrNull != null) {
+        T head = list.HeadOrDefault;
+        if (acc.IsEmpty || !LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<T>(head, acc.HeadOrDefault)) {
+          acc = FSharpList<T>.Cons(head, acc);
+        }
+        list = list.TailOrNull;
+      }
+      return ListModule.Reverse<T>(acc);
+    }
+
     public static FSharpList<int> Frequencies(FSharpList<pixel> list) {
-      FSharpFunc<FSharpList<pixel>, FSharpFunc<int, FSharpFunc<FSharpList<int>, FSharpList<int>>>> makeFrequencyTable = new MakeFrequencyTableClosure();
+      FSharpFunc<FSharpList<pixel>, FSharpFunc<int, FSharpFunc<FSharpList<int>, FSharpList<int>>>> makeFrequencyTable = new bf();
       return FSharpFunc<FSharpList<pixel>, int>.InvokeFast<FSharpList<int>, FSharpList<int>>(makeFrequencyTable, list, 0, FSharpList<int>.Empty);
     }
 
@@ -410,15 +426,15 @@ namespace FSharp.BMP {
     /// absent, FindIndex throws.
     /// </summary>
     public static int FrequencyOfOne<T>(FSharpList<int> f, FSharpList<T> l, T p) {
-      int index = ListModule.FindIndex<T>(new IsSymbolClosure<T>(p), l);
+      int index = ListModule.FindIndex<T>(new bg<T>(p), l);
       int num = f[index];
       return num;
     }
 
     public static void HuffmanEncode(Bitmap inputbitmap, string filename) {
-      FSharpFunc<FSharpList<int>, int> count = new CountClosure();
-      FSharpFunc<FSharpList<int>, FSharpList<int>> length = new LengthClosure(count);
-      FSharpFunc<FSharpList<int>, FSharpFunc<FSharpList<pixel>, FSharpFunc<Bitmap, FSharpFunc<Huffman, FSharpFunc<string, Unit>>>>> writeFinalData = new WriteFinalDataClosure();
+      FSharpFunc<FSharpList<int>, int> count = new bq();
+      FSharpFunc<FSharpList<int>, FSharpList<int>> length = new BinListToChunks(count);
+      FSharpFunc<FSharpList<int>, FSharpFunc<FSharpList<pixel>, FSharpFunc<Bitmap, FSharpFunc<Huffman, FSharpFunc<string, Unit>>>>> writeFinalData = new HufFileWriter();
       FSharpList<pixel> pixelList = BitmapCompress.pixelListFromImage(inputbitmap);
       // Sorting puts equal colours next to each other, so DifferentColorsList and Frequencies can
       // work on runs of equal pixels.
@@ -450,15 +466,15 @@ namespace FSharp.BMP {
         binaryReader.Close();
         throw new InvalidDataException("Invalid Huffman file header.");
       }
-      FSharpList<code2> list = FSharpFunc<int, FSharpList<code2>>.InvokeFast<FSharpList<code2>>(new ReadCodesClosure(binaryReader), codeCount, FSharpList<code2>.Empty);
-      FSharpList<pixel> pixelList = FSharpFunc<FSharpList<code2>, FSharpList<pixel>>.InvokeFast<FSharpList<pixel>>(new CodePixelsClosure(), list, FSharpList<pixel>.Empty);
-      FSharpList<int> counts = FSharpFunc<FSharpList<code2>, FSharpList<int>>.InvokeFast<FSharpList<int>>(new CodeCountsClosure(), list, FSharpList<int>.Empty);
+      FSharpList<code2> list = FSharpFunc<int, FSharpList<code2>>.InvokeFast<FSharpList<code2>>(new CodeTableReader(binaryReader), codeCount, FSharpList<code2>.Empty);
+      FSharpList<pixel> pixelList = FSharpFunc<FSharpList<code2>, FSharpList<pixel>>.InvokeFast<FSharpList<pixel>>(new CodesToPixels(), list, FSharpList<pixel>.Empty);
+      FSharpList<int> counts = FSharpFunc<FSharpList<code2>, FSharpList<int>>.InvokeFast<FSharpList<int>>(new CodesToFrequencies(), list, FSharpList<int>.Empty);
       Huffman huffman = new Huffman(pixelList, counts);
-      FSharpList<int> bits = FSharpFunc<int, FSharpList<int>>.InvokeFast<FSharpList<int>>(new ReadBitsClosure(binaryReader), dataCount, FSharpList<int>.Empty);
-      FSharpFunc<int, FSharpList<int>> toBits = new ToBitsClosure();
-      FSharpFunc<FSharpList<int>, FSharpList<int>> expandBits = new ExpandBitsClosure(toBits);
+      FSharpList<int> bits = FSharpFunc<int, FSharpList<int>>.InvokeFast<FSharpList<int>>(new IntReader(binaryReader), dataCount, FSharpList<int>.Empty);
+      FSharpFunc<int, FSharpList<int>> toBits = new DecodeIntToBinFunc();
+      FSharpFunc<FSharpList<int>, FSharpList<int>> expandBits = new ChunksToBin(toBits);
       // The read values are reversed before they are expanded to bits, so the order used here is
-      // the opposite of the order in the list ReadBitsClosure returns.
+      // the opposite of the order in the list IntReader returns.
       int[] encodedBits = ListModule.ToArray<int>(expandBits.Invoke(ListModule.Reverse<int>(bits)));
       binaryReader.Close();
       HuffmanTree tree = huffman.tree;

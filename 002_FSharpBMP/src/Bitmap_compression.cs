@@ -7,9 +7,9 @@ using Microsoft.FSharp.Collections;
 namespace FSharp.BMP {
 public static partial class BitmapCompress {//top level let bindings go in static class to be accessed like normal functions in C#
     public static pixel[,] toArr2Dpixel(Bitmap image) {
-        // The F# initializer is called as (row, column), so the array is indexed [y,x]; PixelOf
-        // swaps the order back for GetPixel.
-        return Microsoft.FSharp.Collections.Array2DModule.Initialize<pixel>(image.Height, image.Width, new ImplementationStuff.PixelOf(image));
+        // The F# initializer is called as (row, column), so the array is indexed [y,x]; o swaps
+        // the order back for GetPixel and hands the channels to pixel in (b, g, r) order.
+        return Microsoft.FSharp.Collections.Array2DModule.Initialize<pixel>(image.Height, image.Width, new o(image));
     }
     public static System.Collections.Generic.IEnumerable<a> Array2DtoSeq<a>(a[,] arr) {
         for (int h = 0; h <= arr.GetLength(0) - 1; ++h) {
@@ -18,7 +18,7 @@ public static partial class BitmapCompress {//top level let bindings go in stati
             }
         }
     }
-    class FSharpListOperation<T> : OptimizedClosures.FSharpFunc<FSharpList<T>, T, FSharpList<T>>
+    partial class FSharpListOperation<T> : OptimizedClosures.FSharpFunc<FSharpList<T>, T, FSharpList<T>>
     {
         public override FSharpList<T> Invoke(FSharpList<T> L, T b) {
             return FSharpList<T>.Cons(b,L);
@@ -32,20 +32,28 @@ public static partial class BitmapCompress {//top level let bindings go in stati
         FSharpListOperation<a> operator_ = new FSharpListOperation<a>();
         return Microsoft.FSharp.Collections.SeqModule.Fold<a,Microsoft.FSharp.Collections.FSharpList<a>>(operator_,Microsoft.FSharp.Collections.FSharpList<a>.Empty,Array2DtoSeq<a>(arr2d));
     }
+    /// <summary>
+    /// The image's pixels in row order, first pixel first: pixel (x, y) is at index y*width+x.
+    /// </summary>
+    public static FSharpList<pixel> pixelListFromImage(Bitmap image) {
+        return ListModule.Reverse<pixel>(Array2DtoList<pixel>(toArr2Dpixel(image)));
+    }
     public static Color nearestColor(Color c, int sens) {
-        FSharpFunc<int,int> truncate = new ImplementationStuff.Truncate(sens);
+        FSharpFunc<int,int> truncate = new t(sens);
         // A sens of 0 gives an infinite trunc here, and a negative sens gives negative multiples
         // that Color.FromArgb rejects.
         double trunc = Math.Round(255.0 / sens);
-        // Rounding 255/sens and scaling back can pass 255, e.g. sens=2 gives 128*2=256, so the
-        // channel values are rounded again through Truncate in this branch; sens=0 divides by
-        // zero.
+        // Rounding 255/sens and scaling back can pass 255, e.g. sens=2 gives 128*2=256, so in
+        // this branch t takes sens off a channel value above 255; sens=0 divides by zero.
         if (((int)(trunc)*sens) > 0xff) { //edge case
             return Color.FromArgb(truncate.Invoke((int)(Math.Round((double)c.R / sens))*sens), truncate.Invoke((int)(Math.Round((double)c.G / sens))*sens), truncate.Invoke((int)(Math.Round((double)c.B / sens))*sens));
         }
         // Each channel is snapped to the nearest multiple of sens, e.g. sens=32 turns R=100 into
         // round(3.125)*32=96.
         return Color.FromArgb((int)(Math.Round((double)c.R / sens)) * sens, (int)(Math.Round((double)c.G / sens)) * sens, (int)(Math.Round((double)c.B / sens)) * sens);
+    }
+    public static Color getNearestOfPixel(pixel p, int sens) {
+        return nearestColor(Color.FromArgb(p.red, p.green, p.blue), sens);
     }
     public static Bitmap ColorDecrease2(Bitmap inputbitmap, int sens) {
         pixel[,] array = toArr2Dpixel(inputbitmap);
@@ -120,8 +128,8 @@ public static partial class BitmapCompress {//top level let bindings go in stati
                     Color c = nearestColor(NEW,sens);
 
                     // Each neighbour gets its own fixed offset plus a ninth of the centre colour;
-                    // the result is written back only when the channels stay in range or all
-                    // overflow together, which writes a default colour.
+                    // when all channels overflow together a default colour is written, otherwise
+                    // each channel is clamped into 0..255.
                     Func<int, int, Color, int, int> update = (myx,myy,newcol,myadjustment)=>
                         {
                             int r = myadjustment + (int)Math.Round(newcol.R /9.0);
@@ -131,12 +139,13 @@ public static partial class BitmapCompress {//top level let bindings go in stati
                             int ng = x.GetPixel(myx,myy).G + g;
                             int nb = x.GetPixel(myx,myy).B + bl;
                             Color replacement = new Color();
+                            FSharpFunc<int,int> normalizeRGB = new ae();
                             if (nr < 0 && ng < 0 && nb < 0) {
                                 x.SetPixel(myx,myy,replacement);
                             } else if (nr > 255 && ng > 255 && nb > 255) {
                                 x.SetPixel(myx,myy,replacement);
                             } else {
-                                x.SetPixel(myx,myy,Color.FromArgb(nr,ng,nb));
+                                x.SetPixel(myx,myy,Color.FromArgb(normalizeRGB.Invoke(nr),normalizeRGB.Invoke(ng),normalizeRGB.Invoke(nb)));
                             }
                             return 0;
                         };
@@ -183,10 +192,12 @@ public static partial class BitmapCompress {//top level let bindings go in stati
                             int nr = x.GetPixel(myx,myy).R + r;
                             int ng = x.GetPixel(myx,myy).G + g;
                             int nb = x.GetPixel(myx,myy).B + bl;
+                            FSharpFunc<int,int> normalizeRGB = new aa();
+                            // Channels that leave 0..255 on their own are clamped.
                             if (nr < 0 && ng < 0 && nb < 0) {
                                 x.SetPixel(myx,myy,Color.FromArgb(0,0,0));
                             } else {
-                                x.SetPixel(myx,myy,Color.FromArgb(((x.GetPixel(myx,myy).R)+r),((x.GetPixel(myx,myy).G)+g),((x.GetPixel(myx,myy).B)+bl)));
+                                x.SetPixel(myx,myy,Color.FromArgb(normalizeRGB.Invoke(nr),normalizeRGB.Invoke(ng),normalizeRGB.Invoke(nb)));
                             }        
                             return 0;
                         };
@@ -224,14 +235,15 @@ public static partial class BitmapCompress {//top level let bindings go in stati
                             int nr = x.GetPixel(myx,myy).R + r;
                             int ng = x.GetPixel(myx,myy).G + g;
                             int nb = x.GetPixel(myx,myy).B + bl;
-                            // Clamping to black or white is only done when every channel overflows
-                            // in the direction the offset pushes.
+                            FSharpFunc<int,int> normalizeRGB = new ac();
+                            // Black or white is written when every channel overflows in the
+                            // direction the offset pushes; otherwise each channel is clamped.
                             if (nr <= 0 && ng <= 0 && nb <= 0 && myadjustment<0) {
                                 x.SetPixel(myx,myy,Color.FromArgb(0,0,0));
                             } else if (nr >= 255 && ng >= 255 && nb >= 255 && myadjustment>0) {
                                 x.SetPixel(myx,myy,Color.FromArgb(255,255,255));
                             } else {
-                                x.SetPixel(myx,myy,Color.FromArgb(nr,ng,nb));
+                                x.SetPixel(myx,myy,Color.FromArgb(normalizeRGB.Invoke(nr),normalizeRGB.Invoke(ng),normalizeRGB.Invoke(nb)));
                             }
                             return 0;
                         };
@@ -263,29 +275,28 @@ public static partial class BitmapCompress {//top level let bindings go in stati
         int width = br.ReadInt32();
         int height = br.ReadInt32();
         int modds = br.ReadInt32();
-        // Each code takes at least two bytes (one sbyte, one bool), so more codes than half the
-        // remaining bytes cannot be read; zero codes passes and is caught later by the pixel-count
-        // check.
-        if (width <= 0 || height <= 0 || modds < 0 || modds > (fs.Length - fs.Position) / 2) {//each code is one sbyte and one bool
+        // Each code takes four bytes (blue, green, red, count), so more codes than a quarter of
+        // the remaining bytes cannot be read; zero codes passes and is caught later by the
+        // pixel-count check.
+        if (width <= 0 || height <= 0 || modds < 0 || modds > (fs.Length - fs.Position) / 4) {//each code is four bytes
             br.Close();
             throw new InvalidDataException("Invalid RLE image header.");
         }
         FSharpList<code2> wrle = FSharpList<code2>.Empty;
-        FSharpFunc<int, FSharpFunc<FSharpList<code2>, FSharpList<code2>>> readcode2 = new ImplementationStuff.ReadCodes(br);
-        // ReadCodes conses each code onto the front, so the list it returns is in reverse file
-        // order, with the last code read first.
+        FSharpFunc<int, FSharpFunc<FSharpList<code2>, FSharpList<code2>>> readcode2 = new ag(br);
+        // ag returns the codes in file order.
         wrle = FSharpFunc<int, FSharpList<code2>>.InvokeFast<FSharpList<code2>>(readcode2, modds, FSharpList<code2>.Empty);
         br.Close();//close streams
-        FSharpFunc<FSharpList<code2>, FSharpList<pixel>> RLEtoPixels = new ImplementationStuff.DecodeCodes();
+        FSharpFunc<FSharpList<code2>, FSharpList<pixel>> RLEtoPixels = new al();
         FSharpList<pixel> decodedPixels = RLEtoPixels.Invoke(wrle);
         // The header check only bounds the code count by bytes left, so a stream can still decode
-        // to fewer pixels than width*height; this check stops FillBitmap from running off the end
-        // of the list.
+        // to fewer pixels than width*height; this check stops am from running off the end of the
+        // list.
         if (decodedPixels.Length < (long)width * height) {
             throw new InvalidDataException("RLE image data does not cover the declared size.");
         }
         Bitmap outputImage = new Bitmap(width, height);
-        FSharpFunc<Bitmap,FSharpFunc<FSharpList<pixel>,FSharpFunc<int,FSharpFunc<int,Bitmap>>>> k = new ImplementationStuff.FillBitmap();
+        FSharpFunc<Bitmap,FSharpFunc<FSharpList<pixel>,FSharpFunc<int,FSharpFunc<int,Bitmap>>>> k = new am();
         return FSharpFunc<Bitmap, FSharpList<pixel>>.InvokeFast<int,int,Bitmap>(k, outputImage, decodedPixels,width,height);//return using arg1 = outputImage, arg2 = decoded pixel list, width height
     }
 }
@@ -334,132 +345,14 @@ public static class ImplementationStuff {
                         outputbitmap.SetPixel(x+1,y,nearestColor(c,sens));
                         outputbitmap.SetPixel(x,y+1,nearestColor(c,sens));
                         outputbitmap.SetPixel(x+1,y+1,nearestColor(c,sens));
-                    } else {
-                        // Odd positions inside a block are overwritten later by the next block's
-                        // writes, so only edge pixels keep this copy.
+                    } else if (x >= inputbitmap.Width - inputbitmap.Width%2 || y >= inputbitmap.Height - inputbitmap.Height%2) {
+                        // Only the pixels outside every block are copied; the others were written
+                        // with their block.
                         outputbitmap.SetPixel(x,y,inputbitmap.GetPixel(x,y));
                     }
                 }
             }
             return outputbitmap;
-        }
-    }
-    public class ReadCodes : OptimizedClosures.FSharpFunc<int, FSharpList<code2>, FSharpList<code2>> {
-        BinaryReader br;
-        public ReadCodes(BinaryReader br) {
-            this.br=br;
-        }
-        public override FSharpList<code2> Invoke(int n,FSharpList<code2> wrle) {
-            for (int i = 0; i <= n-1; ++i ) {
-                code2 t = new code2(br.ReadSByte(),br.ReadBoolean());
-                wrle = FSharpList<code2>.Cons(t, wrle);
-            }
-            return wrle;
-        }
-    }
-    public class DecodeCodes : FSharpFunc<FSharpList<code2>,FSharpList<pixel>> {
-        //decode list of pixels from code1
-        public override FSharpList<pixel> Invoke(FSharpList<code2> decode) {
-            int arrayPos = 0;
-            int arrayMax = decode.Length;
-            FSharpList<pixel> pixels = FSharpList<pixel>.Empty;
-
-            SByte r;
-            SByte g;
-            SByte b;
-            bool rSame;
-            bool gSame;
-            bool bSame;
-            int i;
-
-            var iter = decode.GetEnumerator();
-            // When the list is empty, no pixels are produced, and the caller's size check then
-            // rejects the file.
-            if (arrayPos < arrayMax) {
-                iter.MoveNext();
-                r = iter.Current.col1;
-                arrayPos++;
-                iter.MoveNext();
-                g = iter.Current.col1;
-                arrayPos++;
-                iter.MoveNext();
-                b = iter.Current.col1;
-                arrayPos++;
-
-                // arrayPos is only advanced for some of the MoveNext calls below, so it stops
-                // matching the enumerator position; the MoveNext result ends the loop when the
-                // codes run out.
-                while (arrayPos < arrayMax && iter.MoveNext()) {
-                    arrayPos++;
-                    rSame = iter.Current.col2;
-                    if (rSame) {
-                        iter.MoveNext();
-                        gSame = iter.Current.col2;
-                        arrayPos++;
-                        if (gSame) {
-                            iter.MoveNext();
-                            bSame = iter.Current.col2;
-                            arrayPos++;
-                            if (bSame) {
-                                // The loop runs from the count down to 0 inclusive, so a stored
-                                // count n emits n+1 pixels; a negative count emits none.
-                                for (i = iter.Current.col1; i >= 0; --i) {
-                                    pixels = FSharpList<pixel>.Cons(new pixel(r,g,b), pixels);
-                                }
-                            } else {
-                                for (i = iter.Current.col1; i >= 0; --i) {
-                                    pixels = FSharpList<pixel>.Cons(new pixel(r,g,b), pixels);
-                                    if (iter.MoveNext()) {
-                                        pixels = FSharpList<pixel>.Cons(new pixel(iter.Current.col1,g,b), pixels);
-                                    }
-                                }
-                            }
-                        } else {
-                            for (i = iter.Current.col1; i >= 0; --i) {
-                                pixels = FSharpList<pixel>.Cons(new pixel(r,g,b), pixels);
-                                iter.MoveNext();
-                                pixels = FSharpList<pixel>.Cons(new pixel(r,iter.Current.col1,b), pixels);
-                            }
-                        }
-                    } else {
-                        iter.MoveNext();
-                        arrayPos++;
-                        gSame = iter.Current.col2;
-                        if (iter.Current.col2){
-                            iter.MoveNext();
-                            arrayPos++;
-                            bSame = iter.Current.col2;
-                            if (iter.Current.col2) {
-                                for (i = iter.Current.col1; i >= 0; --i) {
-                                    pixels = FSharpList<pixel>.Cons(new pixel(r,g,b), pixels);
-                                }
-                            } else {
-                                for (i = iter.Current.col1; i >= 0; --i) {
-                                    pixels = FSharpList<pixel>.Cons(new pixel(r,g,b), pixels);
-                                    iter.MoveNext();
-                                    pixels = FSharpList<pixel>.Cons(new pixel(r,g,iter.Current.col1), pixels);
-                                }
-                            }
-                        } else {
-                            for (i = iter.Current.col1; i >= 0; --i) {
-                                pixels = FSharpList<pixel>.Cons(new pixel(r,g,b), pixels);
-                                iter.MoveNext();
-                                pixels = FSharpList<pixel>.Cons(new pixel(r,iter.Current.col1,iter.Current.col1), pixels);
-                            }
-                        }
-                    }
-                    // After each run the next three codes are read as the base colour of the
-                    // following run; MoveNext results are ignored here, so Current at the end of
-                    // the list is not guarded.
-                    iter.MoveNext();
-                    r = iter.Current.col1;
-                    iter.MoveNext();
-                    g = iter.Current.col1;
-                    iter.MoveNext();
-                    b = iter.Current.col1;
-                }
-            }
-            return pixels;
         }
     }
     public class FillBitmap : OptimizedClosures.FSharpFunc<Bitmap,FSharpList<pixel>,int,int,Bitmap> {
@@ -470,8 +363,7 @@ public static class ImplementationStuff {
             for (int g = height-1; g >= 0; --g) {
                 for (int h = width-1; h >= 0; --h) {
                     // Pixels are consumed from the head of the list while filling from the
-                    // bottom-right corner backwards, which undoes the reversal done by ReadCodes
-                    // and DecodeCodes.
+                    // bottom-right corner backwards, so the list must hold the last pixel first.
                     pixelarray2[h,g] = pixels[0];
                     pixels = pixels.Tail;
                     outputbitmap.SetPixel(h,g,Color.FromArgb(pixelarray2[h,g].red,pixelarray2[h,g].green,pixelarray2[h,g].blue));
