@@ -232,8 +232,8 @@ namespace FSharp.BMP
       {
         while (n != 0)
         {
-          // C# evaluates the arguments left to right, so the bytes are read as blue, green, red, then
-          // count. This matches the order in which an writes them. Each run is 4 bytes, and
+          // C# evaluates the arguments left to right, so the bytes are read as blue, green, red,
+          // then count. This matches the order in which an writes them. Each run is 4 bytes, and
           // ReadByte throws at end of stream.
           acc = FSharpList<code2>.Cons(new code2(new pixel(RLEreader.ReadByte(), RLEreader.ReadByte(), RLEreader.ReadByte()), Convert.ToInt32(RLEreader.ReadByte())), acc);
           n = n - 1;
@@ -345,8 +345,8 @@ namespace FSharp.BMP
           for (int j = 0; j < w; j++)
           {
             pixel ppix = ArrayModule.Get(pixels, itr);
-            // FromArgb takes red first and blue last. Pixels fill the image row by row, so p must hold
-            // at least w*h pixels.
+            // FromArgb takes red first and blue last. Pixels fill the image row by row, so p must
+            // hold at least w*h pixels.
             b.SetPixel(j, i, Color.FromArgb(ppix.red, ppix.green, ppix.blue));
             itr = itr + 1;
           }
