@@ -128,8 +128,8 @@ public static partial class BitmapCompress {//top level let bindings go in stati
                     Color c = nearestColor(NEW,sens);
 
                     // Each neighbour gets its own fixed offset plus a ninth of the centre colour;
-                    // when all channels overflow together a default colour is written, otherwise
-                    // each channel is clamped into 0..255.
+                    // a default colour is written when all channels fall below 0 together, white
+                    // when all pass 255, and otherwise each channel is clamped into 0..255.
                     Func<int, int, Color, int, int> update = (myx,myy,newcol,myadjustment)=>
                         {
                             int r = myadjustment + (int)Math.Round(newcol.R /9.0);
@@ -143,7 +143,7 @@ public static partial class BitmapCompress {//top level let bindings go in stati
                             if (nr < 0 && ng < 0 && nb < 0) {
                                 x.SetPixel(myx,myy,replacement);
                             } else if (nr > 255 && ng > 255 && nb > 255) {
-                                x.SetPixel(myx,myy,replacement);
+                                x.SetPixel(myx,myy,Color.FromArgb(255,255,255));
                             } else {
                                 x.SetPixel(myx,myy,Color.FromArgb(normalizeRGB.Invoke(nr),normalizeRGB.Invoke(ng),normalizeRGB.Invoke(nb)));
                             }
