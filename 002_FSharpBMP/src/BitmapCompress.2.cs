@@ -441,7 +441,7 @@ namespace FSharp.BMP
 						Color pixel = bmp.GetPixel(i, j);
 						FSharpFunc<byte, FSharpFunc<double, int>> trunc = new u();
 						bmp.SetPixel(i, j, nearestColor(pixel, this.sens));
-						int errorB = pixel.B - nearestColor(pixel, this.sens).B - nearestColor(pixel, this.sens).G;
+						int errorB = pixel.B - nearestColor(pixel, this.sens).B;
 						// Each neighbour gets errorB * weight / 16. The weights 7, 3, 5 and 1 add
 						// up to 16, so a full set of neighbours shares the whole error.
 						FSharpFunc<int, FSharpFunc<int, FSharpFunc<double, Unit>>> func2 = new v(bmp, trunc, errorB);
