@@ -270,26 +270,32 @@ namespace FSharp.BMP
 
             public override Unit Invoke(FSharpList<int> l, FSharpList<pixel> l2, Bitmap inputbitmap, Huffman h, string filename)
             {
-                FileStream stream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                FileStream stream = new FileStream(filename, FileMode.Create, FileAccess.ReadWrite);
                 BinaryWriter writer = new BinaryWriter(stream);
-                // BinaryWriter writes a char in its encoding, UTF-8 by default, so each ASCII
-                // letter here takes one byte.
-                writer.Write('H');
-                writer.Write('U');
-                writer.Write('F');
-                writer.Write(inputbitmap.Width);
-                writer.Write(inputbitmap.Height);
-                // The table written below has one entry per item of h.list. This count describes
-                // it only when l2 has the same length.
-                writer.Write(l2.Length);
-                writer.Write(l.Length);
-                FSharpFunc<pixel, Unit> writeColorAndFreq = new ColorAndFreqWriter(h, writer);
-                // List.map is eager, so the writes happen here in list order. The resulting list
-                // of units is dropped.
-                ListModule.Map<pixel, Unit>(new WriteEachColorAndFreq(writeColorAndFreq), h.list);
-                ListModule.Map<int, Unit>(new IntWriter(writer), l);
-                // Closing the writer also closes the file stream.
-                writer.Close();
+                try
+                {
+                    // BinaryWriter writes a char in its encoding, UTF-8 by default, so each ASCII
+                    // letter here takes one byte.
+                    writer.Write('H');
+                    writer.Write('U');
+                    writer.Write('F');
+                    writer.Write(inputbitmap.Width);
+                    writer.Write(inputbitmap.Height);
+                    // The table written below has one entry per item of h.list. This count describes
+                    // it only when l2 has the same length.
+                    writer.Write(l2.Length);
+                    writer.Write(l.Length);
+                    FSharpFunc<pixel, Unit> writeColorAndFreq = new ColorAndFreqWriter(h, writer);
+                    // List.map is eager, so the writes happen here in list order. The resulting list
+                    // of units is dropped.
+                    ListModule.Map<pixel, Unit>(new WriteEachColorAndFreq(writeColorAndFreq), h.list);
+                    ListModule.Map<int, Unit>(new IntWriter(writer), l);
+                }
+                finally
+                {
+                    // Closing the writer also closes the file stream.
+                    writer.Close();
+                }
                 return null;
             }
         }

@@ -311,20 +311,23 @@ namespace FSharp.BMP {
     /// values, then one record per run in list order. Two zero bytes follow the last run.
     /// </summary>
     public static void RLEsave(RLEdata data, string filename) {
-      FileStream output = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+      FileStream output = new FileStream(filename, FileMode.Create, FileAccess.ReadWrite);
       BinaryWriter binaryWriter = new BinaryWriter(output);
-      binaryWriter.Write('R');
-      binaryWriter.Write('L');
-      binaryWriter.Write('E');
-      binaryWriter.Write(data.w);
-      binaryWriter.Write(data.h);
-      binaryWriter.Write(data.l2.Length);
-      FSharpFunc<code2, Unit> mapping = new an(binaryWriter);
-      // Map is called only for the writes it triggers. The list of units it returns is discarded.
-      ListModule.Map<code2, Unit>(new ao(mapping), data.l2);
-      binaryWriter.Write((byte)0);
-      binaryWriter.Write((byte)0);
-      binaryWriter.Close();
+      try {
+        binaryWriter.Write('R');
+        binaryWriter.Write('L');
+        binaryWriter.Write('E');
+        binaryWriter.Write(data.w);
+        binaryWriter.Write(data.h);
+        binaryWriter.Write(data.l2.Length);
+        FSharpFunc<code2, Unit> mapping = new an(binaryWriter);
+        // Map is called only for the writes it triggers. The list of units it returns is discarded.
+        ListModule.Map<code2, Unit>(new ao(mapping), data.l2);
+        binaryWriter.Write((byte)0);
+        binaryWriter.Write((byte)0);
+      } finally {
+        binaryWriter.Close();
+      }
     }
 
     /// <summary>
