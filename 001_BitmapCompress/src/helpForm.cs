@@ -448,9 +448,9 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        // This topic and the two Floyd-Steinberg sub-entries below all load
-                        // floyd.rtf. The " - Floyd-Steinberg" entry itself loads dith.rtf.
-                        richTextBox1.LoadFile("./help/floyd.rtf", RichTextBoxStreamType.RichText);
+                        // This topic loads dith.rtf, like " - Mixing pixels"; " - Floyd-Steinberg"
+                        // and its two sub-entries below load floyd.rtf.
+                        richTextBox1.LoadFile("./help/dith.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
@@ -464,7 +464,7 @@ namespace Bitmap_Compress
                     {
 
                         richTextBox1.ForeColor = Color.Black;
-                        richTextBox1.LoadFile("./help/dith.rtf", RichTextBoxStreamType.RichText);
+                        richTextBox1.LoadFile("./help/floyd.rtf", RichTextBoxStreamType.RichText);
                     }
                     catch (Exception fileNotFound)
                     {
