@@ -195,10 +195,11 @@ namespace Bitmap_Compress
             }
             catch (Exception fileNotFound)
             {
-                // If the start page fails to load, only the message is written to standard output.
-                // The box stays empty, and no red notice is shown here, unlike the topic handler
-                // below.
+                // If the start page fails to load, the message is written to standard output and
+                // the box shows the same red notice as the topic handler below.
                 Console.WriteLine(fileNotFound.Message);
+                richTextBox1.ForeColor = Color.Red;
+                richTextBox1.Text = "Description file not found!";
             }
         }
 
