@@ -91,6 +91,7 @@ public class ToolsTests
         Images.AssertSame(Gradient(), source);
         AssertOnGrid(BitmapCompress.MixCenter3(source, sens), sens);
         // Where every channel passes 255 together, the pixel becomes white.
-        Images.AssertSame(Images.Make(6, 6, (x, y) => Color.White), BitmapCompress.MixCenter3(Images.Make(6, 6, (x, y) => Color.White), 5));
+        Bitmap white = Images.Make(6, 6, (x, y) => Color.White);
+        Images.AssertSame(white, BitmapCompress.MixCenter3(white, 5));
     }
 }
